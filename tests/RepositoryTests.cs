@@ -8,6 +8,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Testing;
 using MongoDB.Bson;
 using MongoDB.Driver;
+using MongoDB.Driver.Core.Clusters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -142,6 +143,17 @@ namespace Hephaestus.Data.MongoDB.Tests
             Assert.Throws<FormatException>(() => Campaigns.Delete("not-an-id"));
             Assert.Equal(0, log.Count);
         }
+
+        [Fact]
+        public void ScopesShareOneClusterOfConnections()
+        {
+            IServiceProvider other = _provider.GetRequiredService<IServiceScopeFactory>().CreateScope().ServiceProvider;
+
+            Assert.Same(Cluster(_provider), Cluster(other));
+        }
+
+        private static ICluster Cluster(IServiceProvider provider) =>
+            provider.GetRequiredService<IMongoDBContext>().GetCollection<BsonDocument>("x").Database.Client.Cluster;
 
         [Fact]
         public void MalformedConnectionStringFailsWhenTheContextIsBuilt()

@@ -24,8 +24,8 @@ namespace Microsoft.Extensions.DependencyInjection
 
        /// <summary>
        /// Binds MongoSettings from the given section and registers the context and both vehicle
-       /// rule repositories. Everything is scoped, so each scope builds its own MongoDBContext and
-       /// with it a new MongoClient.
+       /// rule repositories. The repositories are scoped; the MongoDBContext is a singleton, so all
+       /// scopes share one MongoClient and its connection pool.
        /// </summary>
        public static void ConfigureServiceForHephaestusMongoDB(this IServiceCollection services, IConfigurationSection ruleConnectionString)
        {
@@ -34,7 +34,7 @@ namespace Microsoft.Extensions.DependencyInjection
             // both from the bound options.
             services.Configure<MongoSettings>(ruleConnectionString);
 
-            services.AddScoped<IMongoDBContext, MongoDBContext>();
+            services.AddSingleton<IMongoDBContext, MongoDBContext>();
             services.AddScoped<IRuleCampaignRepository<IVehicle>, RuleCampaignRepository<IVehicle>>();
             services.AddScoped<IRuleCollectionRepository<IVehicle>, RuleCollectionRepository<IVehicle>>();
        }
