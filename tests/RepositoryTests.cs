@@ -147,7 +147,7 @@ namespace Hephaestus.Data.MongoDB.Tests
         [Fact]
         public void ScopesShareOneClusterOfConnections()
         {
-            IServiceProvider other = _provider.GetRequiredService<IServiceScopeFactory>().CreateScope().ServiceProvider;
+            IServiceProvider other = _provider.CreateScope().ServiceProvider;
 
             Assert.Same(Cluster(_provider), Cluster(other));
         }
